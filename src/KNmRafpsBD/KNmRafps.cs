@@ -1,0 +1,535 @@
+using KNmRafpsBD.ServiceReference;
+using KactusDiscovery;
+using Midas;
+using System;
+using System.Runtime.InteropServices;
+using System.ServiceModel;
+
+namespace KNmRafpsBD
+{
+    [Guid("1D33EAE9-E602-4343-9277-E0F6BCBA6E81")]
+    [ProgId("KNmRafpsBD.KNmRafps")]
+    [ComVisible(true)]
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    public class KNmRafps : IRafpsClient, IAppServer, IDisposable
+    {
+        IKNmRafpsWCF com;
+        string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private object g_data_in;
+        private object g_data_out;
+        private string g_Txterror;
+        private string g_valueA;
+        private string g_valueB;
+
+        public KNmRafps()
+        {
+        }
+
+        private void InicializaServer()
+        {
+            Set_Appserver(g_valueA, g_valueB);
+            int iRetorno = this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
+            if (iRetorno == 1)
+            {
+                throw new System.Runtime.InteropServices.COMException(g_Txterror);
+            }
+        }
+
+        public void Set_Appserver(string valueA, string valueB)
+        {
+            this.g_valueA = valueA;
+            this.g_valueB = valueB;
+            this.com = new ServiceWrapper<IKNmRafpsWCF>(valueA, valueB).Channel;
+        }
+
+        public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
+        {
+            object result = null;
+            try
+            {
+                result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (result == null) return DBNull.Value;
+                return result;
+            }
+            catch (FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                this.InicializaServer();
+                result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (result == null) return DBNull.Value;
+                return result;
+            }
+            catch (TimeoutException ex)
+            {
+                InicializaServer();
+                result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (result == null) return DBNull.Value;
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + ex.Message);
+            }
+
+        }
+
+        public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData)
+        {
+            if (CommandText == null)
+            {
+                CommandText = "";
+            }
+            if (Params is System.DBNull)
+            {
+                Params = "";
+            }
+            object[] values;
+            if ((Params is object[]) && !(Params is System.DBNull))
+            {
+                values = (object[])Params;
+            }
+            else
+            {
+                values = new object[1];
+                values[0] = Params;
+            }
+            object result = null;
+            
+            try
+            {
+                result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref values, ref OwnerData);
+                Params = "";
+                return result;
+            }
+            catch (FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                this.InicializaServer();
+                result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref values, ref OwnerData);
+                Params = "";
+                return result;
+            }
+            catch (TimeoutException ex)
+            {
+                InicializaServer();
+                result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref values, ref OwnerData);
+                Params = "";
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+        public object AS_DataRequest(string ProviderName, object Data)
+        {
+            var values = Data is System.DBNull ? new object[1] { "" } : (object[])Data;
+            try
+            {
+                return this.com.AS_DataRequest(ProviderName, values);
+            }
+            catch (FaultException ex)
+            {
+                throw new COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                this.InicializaServer();
+                return this.com.AS_DataRequest(ProviderName, values);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + this.Message);
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+        public object AS_GetProviderNames()
+        {
+
+            try
+            {
+                return this.com.AS_GetProviderNames();
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                this.InicializaServer();
+                return this.com.AS_GetProviderNames();
+            }
+            catch (TimeoutException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + this.Message);
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+        public object AS_GetParams(string ProviderName, ref object OwnerData)
+        {
+
+            try
+            {
+                return this.com.AS_GetParams(ProviderName, ref OwnerData);
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                this.InicializaServer();
+                return this.com.AS_GetParams(ProviderName, ref OwnerData);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + this.Message);
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+        public object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData)
+        {
+
+            try
+            {
+                return this.com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                this.InicializaServer();
+                return this.com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + this.Message);
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+        public void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData)
+        {
+            try
+            {
+                this.com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + this.Message);
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+        public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
+        {
+
+            try
+            {
+                this.g_data_in = p_data_in;
+                object[] Pages = (object[])p_data_in;
+                object[] pOut;
+                int iRetorno = com.ProgramLogin(Pages, out pOut, out p_txtError);
+                p_data_out = pOut;
+                return iRetorno;
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+
+                p_data_out = 0;
+                p_txtError = ex.Message;
+                return 0;
+
+            }
+            catch (TimeoutException ex)
+            {
+                p_data_out = 0;
+                p_txtError = ex.Message;
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+
+        }
+        public int Generic(object pDataIN, out object pDataOUT)
+        {
+            var values = pDataIN is System.DBNull ? new object[1] { "" } : (object[])pDataIN;
+            try
+            {
+                object[] pOut;
+                int iRetorno = this.com.Generic(values, out pOut);
+                pDataOUT = pOut;
+                return iRetorno;
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + this.Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + this.Message);
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
+            }
+        }
+        public DateTime BuscarFechaServidor()
+        {
+
+            try
+            {
+                return this.com.BuscarFechaServidor();
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+        public void ActualizarSalidas(string pStCodProg)
+        {
+
+            try
+            {
+                this.com.ActualizarSalidas(pStCodProg);
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+        public void BuscarPathProgramaArreglo(object pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object pDataOUT)
+        {
+
+            try
+            {
+                object[] Pages = (object[])pArrPrograma;
+                object[] pOut;
+                this.com.BuscarPathProgramaArreglo(Pages, pStParams, pStTipUsua, pStCodUsua, out pOut);
+                pDataOUT = pOut;
+
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+        public int GenerarRMT(object pDataIN)
+        {
+
+            try
+            {
+                object[] Pages = (object[])pDataIN;
+                int iRetorno = com.GenerarRMT(Pages);
+                return iRetorno;
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+        public void AsignaEmpresa(object pDataIN)
+        {
+            try
+            {
+                object[] Pages = (object[])pDataIN;
+                com.AsignaEmpresa(Pages);
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+        public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
+        {
+
+
+
+            try
+            {
+                object[] Pages = (object[])pDataIN;
+
+                object[] pOut;
+                int iRetorno = com.EjecutarSQL(Pages, out pOut, out pStError);
+                pDataOUT = pOut;
+                return iRetorno;
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                this.InicializaServer();
+                object[] Pages1 = (object[])pDataIN;
+
+                object[] pOut1;
+                int iRetorno1 = com.EjecutarSQL(Pages1, out pOut1, out pStError);
+                pDataOUT = pOut1;
+                return iRetorno1;
+
+            }
+            catch (TimeoutException ex)
+            {
+                this.InicializaServer();
+                object[] Pages2 = (object[])pDataIN;
+                object[] pOut2;
+                int iRetorno2 = com.EjecutarSQL(Pages2, out pOut2, out pStError);
+                pDataOUT = pOut2;
+                return iRetorno2;
+            }
+            catch (Exception ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+        public int GnerarReporteWeb(object lDataIn, out object lDataOut, out string pStError)
+        {
+
+            try
+            {
+                object[] Pages = (object[])lDataIn;
+
+                object[] pOut;
+                int iRetorno = com.GnerarReporteWeb(Pages, out pOut, out pStError);
+                lDataOut = pOut;
+                return iRetorno;
+            }
+            catch (FaultException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+
+            }
+            catch (Exception ex)
+            {
+
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
+            }
+        }
+        private void OnChannelFaulted(object sender, EventArgs e)
+        {
+        }
+        public void Dispose()
+        {
+            if (com != null)
+            {
+                if (((IClientChannel)com).State == CommunicationState.Faulted)
+                {
+                    ((IClientChannel)com).Abort();
+                }
+                else ((IClientChannel)com).Close();
+            }
+        }
+
+    }
+}
