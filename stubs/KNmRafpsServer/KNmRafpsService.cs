@@ -28,18 +28,22 @@ namespace KNmRafpsServer
             if (user == null) throw new FaultException(call + ": the session has not logged in");
         }
 
+        static bool FirstInputEmpty(object[] input)
+        {
+            return input == null || input.Length == 0 || string.IsNullOrEmpty(input[0] as string);
+        }
+
         void RequireInput(string call, object[] input)
         {
             RequireLogin(call);
-            if (input == null || input.Length == 0 || string.IsNullOrEmpty(input[0] as string))
-                throw new FaultException(call + ": the first input is empty");
+            if (FirstInputEmpty(input)) throw new FaultException(call + ": the first input is empty");
         }
 
         List<string> Records(string providerName)
         {
             List<string> records;
-            if (!Providers.TryGetValue(providerName ?? "", out records))
-                Providers[providerName ?? ""] = records = new List<string>();
+            string key = providerName ?? "";
+            if (!Providers.TryGetValue(key, out records)) Providers[key] = records = new List<string>();
             return records;
         }
 
@@ -94,15 +98,14 @@ namespace KNmRafpsServer
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            var name = pDataIN != null && pDataIN.Length > 0 ? pDataIN[0] as string : null;
             pDataOUT = null;
             pStError = null;
-            if (string.IsNullOrEmpty(name))
+            if (FirstInputEmpty(pDataIN))
             {
                 pStError = "ProgramLogin: no user was given";
                 return 1;
             }
-            user = name;
+            user = (string)pDataIN[0];
             pDataOUT = new object[] { user };
             return 0;
         }
@@ -157,7 +160,7 @@ namespace KNmRafpsServer
             RequireLogin(call);
             dataOut = dataIn;
             error = null;
-            if (dataIn != null && dataIn.Length > 0 && !string.IsNullOrEmpty(dataIn[0] as string)) return 0;
+            if (!FirstInputEmpty(dataIn)) return 0;
             error = call + ": the first input is empty";
             return 1;
         }
