@@ -65,9 +65,7 @@ namespace KNmRafpsBD
             catch (TimeoutException ex)
             {
                 InicializaServer();
-                result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (result == null) return DBNull.Value;
-                return result;
+                throw new COMException(ex.GetType().FullName + ex.Message);
             }
             catch (Exception ex)
             {
@@ -473,11 +471,7 @@ namespace KNmRafpsBD
             catch (TimeoutException ex)
             {
                 this.InicializaServer();
-                object[] Pages2 = (object[])pDataIN;
-                object[] pOut2;
-                int iRetorno2 = com.EjecutarSQL(Pages2, out pOut2, out pStError);
-                pDataOUT = pOut2;
-                return iRetorno2;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
             }
             catch (Exception ex)
             {

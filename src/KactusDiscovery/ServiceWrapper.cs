@@ -10,7 +10,7 @@ namespace KactusDiscovery
         public ServiceWrapper(string valueA, string valueB)
         {
             var address = new EndpointAddress("net.tcp://" + valueA + "/" + valueB);
-            this.Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), address).CreateChannel();
+            this.Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), address).CreateChannel();
         }
     }
 }

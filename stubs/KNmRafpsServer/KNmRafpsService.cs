@@ -18,7 +18,7 @@ namespace KNmRafpsServer
         public static ServiceHost Open(int port, string name)
         {
             var host = new ServiceHost(typeof(KNmRafpsService));
-            host.AddServiceEndpoint(typeof(IKNmRafpsWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + port + "/" + name);
+            host.AddServiceEndpoint(typeof(IKNmRafpsWCF), new NetTcpBinding(SecurityMode.Transport), "net.tcp://localhost:" + port + "/" + name);
             host.Open();
             return host;
         }

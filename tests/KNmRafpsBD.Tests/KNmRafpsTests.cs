@@ -3,9 +3,12 @@ using KNmRafpsServer;
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace KNmRafpsBD.Tests
@@ -127,6 +130,17 @@ namespace KNmRafpsBD.Tests
             Assert.Equal(0, recsOut);
             var ex = Assert.Throws<COMException>(() => refused.AS_GetRecords("Recovery", -1, out recsOut, 0, "", ref prms, ref ownerData));
             Assert.Equal("ProgramLogin: no user was given", ex.Message);
+
+            // An update that times out while the server is busy with it is not sent again.
+            var providers = typeof(KNmRafpsService).GetField("Providers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            ((IContextChannel)typeof(KNmRafps).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client)).OperationTimeout = TimeSpan.FromSeconds(1);
+            var locked = new ManualResetEvent(false);
+            var busy = Task.Run(() => { lock (providers) { locked.Set(); Thread.Sleep(3000); } });
+            locked.WaitOne();
+            int errorCount;
+            var timedOut = Assert.Throws<COMException>(() => client.AS_ApplyUpdates("Recovery", Encoding.UTF8.GetBytes("uno"), 0, out errorCount, ref ownerData));
+            Assert.StartsWith("System.TimeoutException", timedOut.Message);
+            busy.Wait();
         }
 
         [Fact]
