@@ -7,7 +7,7 @@ namespace KNmRafpsBD
     [ComVisible(true)]
     public interface IRafpsClient
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string hostAndPort, string serviceName);
 
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
 

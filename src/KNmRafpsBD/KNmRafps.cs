@@ -18,8 +18,8 @@ namespace KNmRafpsBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_hostAndPort;
+        private string g_serviceName;
 
         public KNmRafps()
         {
@@ -27,7 +27,7 @@ namespace KNmRafpsBD
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_hostAndPort, g_serviceName);
             int iRetorno = this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
             if (iRetorno == 1)
             {
@@ -35,11 +35,11 @@ namespace KNmRafpsBD
             }
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string hostAndPort, string serviceName)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
-            this.com = new ServiceWrapper<IKNmRafpsWCF>(valueA, valueB).Channel;
+            this.g_hostAndPort = hostAndPort;
+            this.g_serviceName = serviceName;
+            this.com = new ServiceWrapper<IKNmRafpsWCF>(hostAndPort, serviceName).Channel;
         }
 
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)

@@ -6,10 +6,9 @@ namespace KactusDiscovery
     {
         public T Channel { get; private set; }
 
-        // valueA: the application server's host:port; valueB: the service's name.
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string hostAndPort, string serviceName)
         {
-            var address = new EndpointAddress("net.tcp://" + valueA + "/" + valueB);
+            var address = new EndpointAddress("net.tcp://" + hostAndPort + "/" + serviceName);
             this.Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), address).CreateChannel();
         }
     }
