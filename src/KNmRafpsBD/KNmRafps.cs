@@ -254,9 +254,8 @@ namespace KNmRafpsBD
             try
             {
                 this.g_data_in = p_data_in;
-                object[] Pages = (object[])p_data_in;
                 object[] pOut;
-                int iRetorno = com.ProgramLogin(Pages, out pOut, out p_txtError);
+                int iRetorno = com.ProgramLogin((object[])p_data_in, out pOut, out p_txtError);
                 p_data_out = pOut;
                 return iRetorno;
             }
@@ -365,9 +364,8 @@ namespace KNmRafpsBD
 
             try
             {
-                object[] Pages = (object[])pArrPrograma;
                 object[] pOut;
-                this.com.BuscarPathProgramaArreglo(Pages, pStParams, pStTipUsua, pStCodUsua, out pOut);
+                this.com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pOut);
                 pDataOUT = pOut;
 
             }
@@ -393,9 +391,7 @@ namespace KNmRafpsBD
 
             try
             {
-                object[] Pages = (object[])pDataIN;
-                int iRetorno = com.GenerarRMT(Pages);
-                return iRetorno;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -419,8 +415,7 @@ namespace KNmRafpsBD
         {
             try
             {
-                object[] Pages = (object[])pDataIN;
-                com.AsignaEmpresa(Pages);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -446,10 +441,8 @@ namespace KNmRafpsBD
 
             try
             {
-                object[] Pages = (object[])pDataIN;
-
                 object[] pOut;
-                int iRetorno = com.EjecutarSQL(Pages, out pOut, out pStError);
+                int iRetorno = com.EjecutarSQL((object[])pDataIN, out pOut, out pStError);
                 pDataOUT = pOut;
                 return iRetorno;
             }
@@ -460,12 +453,10 @@ namespace KNmRafpsBD
             catch (CommunicationException ex)
             {
                 this.InicializaServer();
-                object[] Pages1 = (object[])pDataIN;
-
-                object[] pOut1;
-                int iRetorno1 = com.EjecutarSQL(Pages1, out pOut1, out pStError);
-                pDataOUT = pOut1;
-                return iRetorno1;
+                object[] pOut;
+                int iRetorno = com.EjecutarSQL((object[])pDataIN, out pOut, out pStError);
+                pDataOUT = pOut;
+                return iRetorno;
 
             }
             catch (TimeoutException ex)
@@ -483,10 +474,8 @@ namespace KNmRafpsBD
 
             try
             {
-                object[] Pages = (object[])lDataIn;
-
                 object[] pOut;
-                int iRetorno = com.GnerarReporteWeb(Pages, out pOut, out pStError);
+                int iRetorno = com.GnerarReporteWeb((object[])lDataIn, out pOut, out pStError);
                 lDataOut = pOut;
                 return iRetorno;
             }
